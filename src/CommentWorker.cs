@@ -23,7 +23,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
         {
             m_treeList = treeList;
             m_itemDB = itemDB;
-            m_itemType = ItemType.phone;
+            m_itemType = ItemType.Phone;
         }
 
         protected override NewPhoneEventArgs Update(NewPhoneEventArgs args, ItemNew itemNew)

@@ -26,7 +26,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
         private CopyWorker(ctrlBaseTreeList<NewPhoneEventArgs> treeList)
         {
             m_treeList = treeList;
-            m_itemType = ItemType.phone;
+            m_itemType = ItemType.Phone;
         }
 
         public CopyWorker(ctrlBaseTreeList<NewPhoneEventArgs> treeList, EntityBase fromEntity)

@@ -18,7 +18,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
         {
             m_treeList = treeList;
             m_lastRequest = lastRequest;
-            m_itemType = ItemType.phone;
+            m_itemType = ItemType.Phone;
         }
 
         /// <summary>

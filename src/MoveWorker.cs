@@ -26,7 +26,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
         /// </summary>
         protected override string GetDuplicateString(NewPhoneEventArgs args)
         {
-            string callInfo = args.Phone.Direction == ItemDirection.IN
+            string callInfo = args.Phone.Direction == ItemDirection.Incoming
                                   ? args.Phone.CallerNumber
                                   : args.Phone.DialNumber;
 
@@ -42,7 +42,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
 
         protected override string GetConfitmMoveString(NewPhoneEventArgs args)
         {
-            string callInfo = args.Phone.Direction == ItemDirection.IN
+            string callInfo = args.Phone.Direction == ItemDirection.Incoming
                                   ? args.Phone.CallerNumber
                                   : args.Phone.DialNumber;
 
@@ -64,19 +64,19 @@ namespace PELDEBEX.Client.Phone.ListPanel
         {
             // The null check comes first, so a missing parent falls through to the single-relation
             // branch.
-            if (m_associateArgs.Parent != null && (m_associateArgs.Parent.EntityType == EntityType.CONTACT))
+            if (m_associateArgs.Parent != null && (m_associateArgs.Parent.EntityType == EntityType.Contact))
             {
                 ItemRelation[] retValue = new ItemRelation[2];
                 retValue[0] = new ItemRelation(
                     m_associateArgs.Parent.EntityType,
                     m_associateArgs.Parent.Id,
-                    ItemType.phone,
+                    ItemType.Phone,
                     args.Phone.Id,
                     args.ItemDirection);
                 retValue[1] = new ItemRelation(
                     m_associateArgs.MoveToEntity.EntityType,
                     m_associateArgs.MoveToEntity.Id,
-                    ItemType.phone,
+                    ItemType.Phone,
                     args.Phone.Id,
                     args.ItemDirection);
                 return retValue;
@@ -88,7 +88,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
                 retValue[0] = new ItemRelation(
                     m_associateArgs.MoveToEntity.EntityType,
                     m_associateArgs.MoveToEntity.Id,
-                    ItemType.phone,
+                    ItemType.Phone,
                     args.Phone.Id,
                     args.ItemDirection);
                 return retValue;

@@ -22,7 +22,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
         public OpenWorker(PELDEBEX.Library.BaseTreeList.ctrlBaseTreeList<NewPhoneEventArgs> treeList)
         {
             m_treeList = treeList;
-            m_itemType = PELDEBEX.ServerCluster.Common.ItemType.phone;
+            m_itemType = PELDEBEX.ServerCluster.Common.ItemType.Phone;
         }
 
         private static readonly ILog m_logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
@@ -52,7 +52,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
                     // centred on the main form before being shown.
                     IModule viewer = ModuleInfoCollection.InstanceOf()["Phone.Viewer.Modules.frmPhoneLineViewer"].CreateModule();
                     viewer.PerformAction("Phone.Viewer.SupportedKeys.Load", this, arg);
-                    PELDEBEX.Library.FormLibrary.Common.centerFormStartPosition((Form)viewer, Global.Global.FrmMain);
+                    PELDEBEX.Library.FormLibrary.Common.centerFormStartPosition((Form)viewer, Global.FrmMain);
                     viewer.ShowUI(false, null);
                 }
                 catch (Win32Exception ex)

@@ -59,9 +59,9 @@ namespace PELDEBEX.Client.Phone.ListPanel
             // reads the single requested direction.
             if (param.Entity.EntityType == EntityType.Company && 
                 (param.ParentEntity == null || param.ParentEntity.EntityType != EntityType.Project) &&
-                ItemList.Phone.CompanyView == ItemListView.CompanyContacts)
+                ItemList.Phone.CompanyView == ItemListView.All)
             {
-                var items = m_itemDB.ReadAll(param.Entity, param.ParentEntity, ItemDirection.In, param.Start, param.End);
+                var items = m_itemDB.ReadAll(param.Entity, param.ParentEntity, ItemDirection.Incoming, param.Start, param.End);
                 var args = new List<NewPhoneEventArgs>();
                 // Keyed by call Id so a call returned by more than one read is listed once, with
                 // the direction of the first read that found it. Incoming is read first, so a call
@@ -73,24 +73,24 @@ namespace PELDEBEX.Client.Phone.ListPanel
                     if (!ids.ContainsKey(phone.Id))
                     {
                         ids.Add(phone.Id, phone);
-                        args.Add(GetArgs(phone, ItemDirection.In));
+                        args.Add(GetArgs(phone, ItemDirection.Incoming));
                     }
                 }
 
-                items = m_itemDB.ReadAll(param.Entity, param.ParentEntity, ItemDirection.Out, param.Start, param.End);
+                items = m_itemDB.ReadAll(param.Entity, param.ParentEntity, ItemDirection.Outgoing, param.Start, param.End);
                 foreach (var item in items)
                 {
                     var phone = item;
                     if (!ids.ContainsKey(phone.Id))
                     {
                         ids.Add(phone.Id, phone);
-                        args.Add(GetArgs(phone, ItemDirection.Out));
+                        args.Add(GetArgs(phone, ItemDirection.Outgoing));
                     }
                 }
 
                 // Contact calls are added after the company's own calls, so a call already listed
                 // for the company keeps its company entry and is not repeated.
-                var phones = GetContactsItems(param.Entity, ItemDirection.In, param.Start, param.End);
+                var phones = GetContactsItems(param.Entity, ItemDirection.Incoming, param.Start, param.End);
                 foreach (var phone in phones)
                 {
                     var phone1 = phone;
@@ -101,7 +101,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
                         if (!ids.ContainsKey(phone1.Id))
                         {
                             ids.Add(phone1.Id, phone1);
-                            args.Add(GetArgs(phone1, ItemDirection.In));
+                            args.Add(GetArgs(phone1, ItemDirection.Incoming));
                         }
                     }
                     catch
@@ -109,7 +109,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
                     }
                 }
 
-                phones = GetContactsItems(param.Entity, ItemDirection.Out, param.Start, param.End);
+                phones = GetContactsItems(param.Entity, ItemDirection.Outgoing, param.Start, param.End);
                 foreach (var phone in phones)
                 {
                     var phone1 = phone;
@@ -118,7 +118,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
                         if (!ids.ContainsKey(phone1.Id))
                         {
                             ids.Add(phone1.Id, phone1);
-                            args.Add(GetArgs(phone1, ItemDirection.Out));
+                            args.Add(GetArgs(phone1, ItemDirection.Outgoing));
                         }
                     }
                     catch
