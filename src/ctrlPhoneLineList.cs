@@ -1089,7 +1089,8 @@ namespace PELDEBEX.Client.Phone.ListPanel
                 m_mnuOpen.Enabled = m_mnuRemove.Enabled = m_mnuCopy.Enabled = !(m_lvwList.Selection.Count == 0);
                 m_mnuCut.Enabled = m_mnuCopy.Enabled;
 
-                m_mnuViewSelector.Visibility = (this.RecordingType == RecordingType.Recording) ? BarItemVisibility.Never : BarItemVisibility.Always;
+                if (this.RecordingType == RecordingType.Recording)
+                    m_mnuViewSelector.Visibility = BarItemVisibility.Never;
 
                 // enable according to license
                 if (!Global.Global.IsEnabled(ClientFeatureType.PhoneCommenting))

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
 using PELDEBEX.Client.Access.Cache.Shared;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Config;
@@ -114,7 +116,7 @@ namespace PELDEBEX.Client.Tests
         }
 
         /// <summary>
-        /// Selects the rows whose Number is one of the numbers and whose start has the text.
+        /// Selects the rows of the calls.
         /// </summary>
         public static void Select(ctrlPhoneLineList panel, params string[] uids)
         {
@@ -131,14 +133,24 @@ namespace PELDEBEX.Client.Tests
         }
 
         /// <summary>
-        /// The toolbar and context menu items of the panel with the text.
+        /// Clicks the panel's bar item (a field of the panel) where the toolbar, or with inMenu
+        /// the context menu, shows it.
         /// </summary>
-        public static ToolStripItem Item(ctrlPhoneLineList panel, string text, bool inMenu = false)
+        public static ToolStripItem Click(ctrlPhoneLineList panel, string field, bool inMenu = false)
         {
+            object barItem = Field(panel, field);
             IEnumerable<ToolStripItem> items = inMenu
                 ? panel.TreeList.ContextMenuStrip.Items.Cast<ToolStripItem>()
                 : All(panel).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>());
-            return Flatten(items).First(i => i.Text == text);
+            ToolStripItem item = Flatten(items).First(i => i.Tag is LinkPersistInfo && ((LinkPersistInfo)i.Tag).Item == barItem);
+            item.PerformClick();
+            Settle();
+            return item;
+        }
+
+        public static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         private static IEnumerable<ToolStripItem> Flatten(IEnumerable<ToolStripItem> items)
@@ -199,7 +211,7 @@ namespace PELDEBEX.Client.Tests
         /// </summary>
         public static void Press(ctrlPhoneLineList panel, Keys key)
         {
-            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(Grid(panel), new object[] { new KeyEventArgs(key) });
         }
     }
