@@ -44,7 +44,7 @@ namespace PELDEBEX.Client.Tests
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             ItemList.ConfigFile = settingsFile ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            ServerProvider.Connect(Base(dataFile));
+            ServerProvider.Connect(Path.IsPathRooted(dataFile) ? dataFile : Base(dataFile));
             foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                 open.Dispose();
             Form main = new Form { Width = 900, Height = 500 };
@@ -54,6 +54,16 @@ namespace PELDEBEX.Client.Tests
             main.Show();
             Pump();
             return (ctrlPhoneLineList)module;
+        }
+
+        /// <summary>
+        /// A copy of the sample data, changed, in a folder of its own.
+        /// </summary>
+        public static string Data(string from, string to)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            File.WriteAllText(file, File.ReadAllText(Base("Data/sample.xml")).Replace(from, to));
+            return file;
         }
 
         public static IEntityItem Item(EntityType type, Guid id)
@@ -138,14 +148,19 @@ namespace PELDEBEX.Client.Tests
         /// </summary>
         public static ToolStripItem Click(ctrlPhoneLineList panel, string field, bool inMenu = false)
         {
+            ToolStripItem item = Find(panel, field, inMenu);
+            item.PerformClick();
+            Settle();
+            return item;
+        }
+
+        public static ToolStripItem Find(ctrlPhoneLineList panel, string field, bool inMenu = false)
+        {
             object barItem = Field(panel, field);
             IEnumerable<ToolStripItem> items = inMenu
                 ? panel.TreeList.ContextMenuStrip.Items.Cast<ToolStripItem>()
                 : All(panel).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>());
-            ToolStripItem item = Flatten(items).First(i => i.Tag is LinkPersistInfo && ((LinkPersistInfo)i.Tag).Item == barItem);
-            item.PerformClick();
-            Settle();
-            return item;
+            return Flatten(items).First(i => i.Tag is LinkPersistInfo && ((LinkPersistInfo)i.Tag).Item == barItem);
         }
 
         public static object Field(object owner, string name)

@@ -99,9 +99,7 @@ namespace PELDEBEX.Client.Tests
             Ui.Load(panel, EntityType.Company, Ui.Acme, Ui.Item(EntityType.Project, Ui.Project), EntityRelationType.Sharing);
             Assert.Equal(new[] { Ui.Call(12) }, Ui.Column(panel, "UID"));
 
-            string shared = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            File.WriteAllText(shared, File.ReadAllText(Ui.Base("Data/sample.xml")).Replace("shareItems=\"false\"", "shareItems=\"true\""));
-            panel = Ui.NewPanel(shared);
+            panel = Ui.NewPanel(Ui.Data("shareItems=\"false\"", "shareItems=\"true\""));
             Ui.Load(panel, EntityType.Company, Ui.Acme, Ui.Item(EntityType.Project, Ui.Project), EntityRelationType.Sharing);
             Assert.Equal(3, Ui.Column(panel, "UID").Count);
         }
