@@ -572,7 +572,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
                     if (m_lastRequest.Entities[0].Id == phoneRelation.LeftId &&
                         m_lastRequest.Entities[0].EntityType == phoneRelation.LeftType)
                     {
-                        OnLoad("Phone.ListPanel.SupportedKeys.Load", this, m_lastRequest);
+                        RefreshData();
                         break;
                     }
                 }
@@ -604,7 +604,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
                     if (m_lastRequest.Entities[0].Id == itemRelation.LeftId &&
                         m_lastRequest.Entities[0].EntityType == itemRelation.LeftType)
                     {
-                        OnLoad("Phone.ListPanel.SupportedKeys.Load", this, m_lastRequest);
+                        RefreshData();
                         break;
                     }
                 }
