@@ -208,8 +208,6 @@ namespace DevExpress.XtraTreeList
             m_owner = owner;
         }
 
-        public int Count { get { return m_owner.View == null ? 0 : m_owner.View.Count; } }
-
         public void Clear()
         {
             if (m_owner.View != null)
