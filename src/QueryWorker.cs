@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using log4net;
 using PELDEBEX.Client.Access.Cache.Shared;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Config;
@@ -23,6 +25,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
     {
         #region Fields
 
+        private static readonly ILog m_logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         private readonly IPhoneDB m_itemDB;
 
         #endregion
@@ -169,8 +172,9 @@ namespace PELDEBEX.Client.Phone.ListPanel
 
                 return items.ToArray();
             }
-            catch
+            catch (Exception ex)
             {
+                m_logger.Error("Failed to read the contacts' calls!", ex);
                 return new Phone[0];
             }
         }

@@ -1151,7 +1151,11 @@ namespace PELDEBEX.Client.Phone.ListPanel
             if (ViewDirection == oldDirection)
                 return;
 
-            // m_lastRequest must be set here; the choice is stored per entity type like in OnLoad.
+            // Before any request the choice is only shown; OnLoad then sets the stored view.
+            if (null == m_lastRequest)
+                return;
+
+            // The choice is stored per entity type like in OnLoad.
             if (m_lastRequest.Type == EntityType.Company)
                 ItemList.Phone.CompanyView = this.ViewDirection;
             else
@@ -1272,9 +1276,9 @@ namespace PELDEBEX.Client.Phone.ListPanel
                 m_mnuViewSelector.Caption = LanguageService.GetString("Common.Menu.All");
 
             if (m_mnuPhoneVoicemail.ImageIndex == m_indexVoicemail)
-                m_mnuPhoneVoicemail.Caption = LanguageService.GetString("Common.Menu.Call");
-            else
                 m_mnuPhoneVoicemail.Caption = LanguageService.GetString("Common.Menu.Voicemail");
+            else
+                m_mnuPhoneVoicemail.Caption = LanguageService.GetString("Common.Menu.Call");
 
             m_mnuDateBrowser.Caption = LanguageService.GetString("Common.Menu.DateBrowser");
             m_mnuRemove.Caption = LanguageService.GetString("Common.Menu.Delete");

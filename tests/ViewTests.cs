@@ -31,10 +31,11 @@ namespace PELDEBEX.Client.Tests
         }
 
         [Fact]
-        public void PickingTheViewAlreadyShownNeitherSavesNorReloads()
+        public void PickingAViewBeforeAnEntityOrTheViewAlreadyShownNeitherSavesNorReloads()
         {
             string settings = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
             var panel = Ui.NewPanel(settingsFile: settings);
+            Ui.Click(panel, "m_mnuOutgoing");
             Ui.Load(panel, EntityType.Contact, Ui.Alice);
             ServerProvider.Server.ItemRelationDB.Delete(EntityType.Contact, Ui.Alice, ItemType.Phone, new Guid(Ui.Call(1)));
             Ui.Click(panel, "m_mnuIncoming");

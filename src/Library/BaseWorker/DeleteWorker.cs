@@ -18,9 +18,9 @@ namespace PELDEBEX.Library.BaseWorker
 
         protected override IList<T> _RunAfter(IList<T> param)
         {
-            IEntityItem entity = m_lastRequest.Entities[0];
             foreach (T args in param)
             {
+                IEntityItem entity = m_lastRequest.Entities[0];
                 ServerProvider.Server.ItemRelationDB.Delete(entity.EntityType, entity.Id, m_itemType, args.ItemId);
                 m_treeList.RemoveArgs(new[] { args });
                 DeleteFormLog(args);
