@@ -25,7 +25,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
         /// Raises a RemoveCall event carrying a new args object, copying only the call, direction
         /// and known/read flags from the deleted item.
         /// </summary>
-        protected override void DeleteFormLog(NewPhoneEventArgs args)
+        protected override void DeleteFromLog(NewPhoneEventArgs args)
         {
             ModuleInfoCollection.DefaultModule.RaiseSupportedEvent(
                 "Phone.Action.EventKeys.RemoveCall",

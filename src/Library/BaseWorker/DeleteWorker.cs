@@ -8,13 +8,13 @@ namespace PELDEBEX.Library.BaseWorker
 {
     /// <summary>
     /// Removes each item from the entity of the last request: its link on the server, then its
-    /// row, then DeleteFormLog.
+    /// row, then DeleteFromLog.
     /// </summary>
     public abstract class DeleteWorker<T> : TreeListWorker<IList<T>, T> where T : class, ITreeListArgs
     {
         protected MultiEntityArgs m_lastRequest;
 
-        protected abstract void DeleteFormLog(T args);
+        protected abstract void DeleteFromLog(T args);
 
         protected override IList<T> _RunAfter(IList<T> param)
         {
@@ -23,7 +23,7 @@ namespace PELDEBEX.Library.BaseWorker
                 IEntityItem entity = m_lastRequest.Entities[0];
                 ServerProvider.Server.ItemRelationDB.Delete(entity.EntityType, entity.Id, m_itemType, args.ItemId);
                 m_treeList.RemoveArgs(new[] { args });
-                DeleteFormLog(args);
+                DeleteFromLog(args);
             }
 
             return param;
