@@ -40,7 +40,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
             return message;
         }
 
-        protected override string GetConfitmMoveString(NewPhoneEventArgs args)
+        protected override string GetConfirmMoveString(NewPhoneEventArgs args)
         {
             string callInfo = args.Phone.Direction == ItemDirection.Incoming
                                   ? args.Phone.CallerNumber

@@ -33,7 +33,7 @@ namespace PELDEBEX.Client.Base.ListPanel
 
         protected abstract string GetDuplicateString(TArgs args);
 
-        protected abstract string GetConfitmMoveString(TArgs args);
+        protected abstract string GetConfirmMoveString(TArgs args);
 
         /// <summary>
         /// The links the item gets at the target.
@@ -62,7 +62,7 @@ namespace PELDEBEX.Client.Base.ListPanel
                     PELDEBEXMessageBox.Show(m_owner, GetDuplicateString(args), caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     continue;
                 }
-                if (PELDEBEXMessageBox.Show(m_owner, GetConfitmMoveString(args), caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                if (PELDEBEXMessageBox.Show(m_owner, GetConfirmMoveString(args), caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                     continue;
 
                 relationDB.Delete(from.EntityType, from.Id, itemType, args.ItemId);
