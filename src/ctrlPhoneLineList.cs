@@ -169,7 +169,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
             }
         }
 
-        #region Consturctor
+        #region Constructor
 
         /// <summary>
         /// InitControls must run before RegisterHandlers, because it creates m_modDateBrowser and
