@@ -30,9 +30,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
         {
             // The record returned by the store replaces args.Phone, so the list shows the server's
             // version of the call and not the edited input.
-            PELDEBEX.ServerCluster.Phone.Phone phone = m_itemDB.Update(args.Phone, itemNew);
-
-            args.Phone = phone;
+            args.Phone = m_itemDB.Update(args.Phone, itemNew);
 
             return args;
         }

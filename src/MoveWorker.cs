@@ -32,12 +32,11 @@ namespace PELDEBEX.Client.Phone.ListPanel
 
             // Format arguments: {0} call number, {1} display name of the target entity type, {2}
             // target entity name; the localized string must use these positions.
-            string message = string.Format(
+            return string.Format(
                 LanguageService.GetString("Dialog.Phone.4"),
                 callInfo,
                 Entity.GetCurrentEntityName(m_associateArgs.MoveToEntity.EntityType, true, false),
                 m_associateArgs.MoveToEntity.Name);
-            return message;
         }
 
         protected override string GetConfirmMoveString(NewPhoneEventArgs args)
@@ -46,13 +45,11 @@ namespace PELDEBEX.Client.Phone.ListPanel
                                   ? args.Phone.CallerNumber
                                   : args.Phone.DialNumber;
 
-            string message = string.Format(
+            return string.Format(
                 LanguageService.GetString("Dialog.Phone.7"),
                 callInfo,
                 Entity.GetCurrentEntityName(m_associateArgs.MoveToEntity.EntityType, true, false),
                 m_associateArgs.MoveToEntity.Name);
-
-            return message;
         }
 
         /// <summary>

@@ -70,9 +70,8 @@ namespace PELDEBEX.Client.Phone.ListPanel
                 // the direction of the first read that found it. Incoming is read first, so a call
                 // found as both incoming and outgoing shows as incoming.
                 var ids = new Dictionary<Guid, Phone>();
-                foreach (var item in items)
+                foreach (var phone in items)
                 {
-                    var phone = item;
                     if (!ids.ContainsKey(phone.Id))
                     {
                         ids.Add(phone.Id, phone);
@@ -81,9 +80,8 @@ namespace PELDEBEX.Client.Phone.ListPanel
                 }
 
                 items = m_itemDB.ReadAll(param.Entity, param.ParentEntity, ItemDirection.Outgoing, param.Start, param.End);
-                foreach (var item in items)
+                foreach (var phone in items)
                 {
-                    var phone = item;
                     if (!ids.ContainsKey(phone.Id))
                     {
                         ids.Add(phone.Id, phone);
@@ -96,15 +94,14 @@ namespace PELDEBEX.Client.Phone.ListPanel
                 var phones = GetContactsItems(param.Entity, ItemDirection.Incoming, param.Start, param.End);
                 foreach (var phone in phones)
                 {
-                    var phone1 = phone;
                     // An exception for one contact call is swallowed so the rest of the list still
                     // loads; that call is then left out of the result.
                     try
                     {
-                        if (!ids.ContainsKey(phone1.Id))
+                        if (!ids.ContainsKey(phone.Id))
                         {
-                            ids.Add(phone1.Id, phone1);
-                            args.Add(GetArgs(phone1, ItemDirection.Incoming));
+                            ids.Add(phone.Id, phone);
+                            args.Add(GetArgs(phone, ItemDirection.Incoming));
                         }
                     }
                     catch
@@ -115,13 +112,12 @@ namespace PELDEBEX.Client.Phone.ListPanel
                 phones = GetContactsItems(param.Entity, ItemDirection.Outgoing, param.Start, param.End);
                 foreach (var phone in phones)
                 {
-                    var phone1 = phone;
                     try
                     {
-                        if (!ids.ContainsKey(phone1.Id))
+                        if (!ids.ContainsKey(phone.Id))
                         {
-                            ids.Add(phone1.Id, phone1);
-                            args.Add(GetArgs(phone1, ItemDirection.Outgoing));
+                            ids.Add(phone.Id, phone);
+                            args.Add(GetArgs(phone, ItemDirection.Outgoing));
                         }
                     }
                     catch
@@ -166,8 +162,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
                     }
                     // No parent entity is passed here, so each contact's calls are read without
                     // the company or project scope that the company query uses.
-                    var itmes = m_itemDB.ReadAll(contact, null, direction, startDate, endDate);
-                    items.AddRange(itmes);
+                    items.AddRange(m_itemDB.ReadAll(contact, null, direction, startDate, endDate));
                 }
 
                 return items.ToArray();
@@ -186,8 +181,7 @@ namespace PELDEBEX.Client.Phone.ListPanel
         /// <param name="itemDirection">The item direction.</param>
         private NewPhoneEventArgs GetArgs(Phone item, ItemDirection itemDirection)
         {
-            var args = new NewPhoneEventArgs(item, itemDirection);
-            return args;
+            return new NewPhoneEventArgs(item, itemDirection);
         }
 
         #endregion
